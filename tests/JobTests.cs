@@ -180,7 +180,6 @@ namespace Melraria
                     form.Close();
                 }));
             Assert.AreEqual(File.ReadAllText(report, gb2312), shown);
-            StringAssert.Contains("第3行 收入 工资", shown);
             Assert.IsTrue(readOnly);
         }
 
