@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -255,7 +256,7 @@ namespace Melraria
             string report = Report(lines);
             Directory.CreateDirectory(pdfFolder);
             ArrayList before = new ArrayList(Directory.GetFiles(pdfFolder, "*.pdf"));
-            ArrayList steps = new ArrayList();
+            List<Func<bool>> steps = new List<Func<bool>>();
             if (first != null)
             {
                 steps.AddRange(first);
@@ -263,7 +264,7 @@ namespace Melraria
             steps.Add(On("Reporter", delegate(Form form) { Menu(form, "打印PToolStripMenuItem"); }));
             steps.Add(On("Print", delegate(Form dialog) { Click(dialog, "OK"); }));
             steps.Add(On("Reporter", delegate(Form form) { form.Close(); }));
-            Drive(delegate { Reporter.ShowReport(report); }, (Func<bool>[])steps.ToArray(typeof(Func<bool>)));
+            Drive(delegate { Reporter.ShowReport(report); }, steps.ToArray());
             for (int wait = 0; wait < 300; wait++)
             {
                 foreach (string pdf in Directory.GetFiles(pdfFolder, "*.pdf"))
