@@ -245,7 +245,8 @@ namespace Melraria.HomeFinance
         #region 事件响应
 
         /// <summary>
-        /// Any typed value not yet among the choices is added to its backing list before Close.
+        /// Any typed value, trimmed, that is not empty and not yet among the choices is added to its
+        /// backing list before Close.
         /// Close raises FormClosing, which saves, so new entries reach the file only if these adds
         /// happen first.
         /// </summary>
@@ -254,26 +255,26 @@ namespace Melraria.HomeFinance
             ok = true;
             // The sign is fixed before InputData copies sumOfData.Text out.
             ReturnNumberFormat();
-            if (!this.contentOfData.Items.Contains(this.contentOfData.Text.Trim()))
+            if (this.contentOfData.Text.Trim().Length > 0 && !this.contentOfData.Items.Contains(this.contentOfData.Text.Trim()))
             {
                 // A new category goes to the list for the current direction: expense into output,
                 // income into input.
                 if (putOfData.Checked)
                 {
-                    this.output.Add(contentOfData.Text);
+                    this.output.Add(contentOfData.Text.Trim());
                 }
                 else
                 {
-                    this.input.Add(contentOfData.Text);
+                    this.input.Add(contentOfData.Text.Trim());
                 }
             }
-            if (!this.toOfData.Items.Contains(this.toOfData.Text.Trim()))
+            if (this.toOfData.Text.Trim().Length > 0 && !this.toOfData.Items.Contains(this.toOfData.Text.Trim()))
             {
-                this.to.Add(toOfData.Text);
+                this.to.Add(toOfData.Text.Trim());
             }
-            if (!this.fromOfData.Items.Contains(this.fromOfData.Text.Trim()))
+            if (this.fromOfData.Text.Trim().Length > 0 && !this.fromOfData.Items.Contains(this.fromOfData.Text.Trim()))
             {
-                this.from.Add(fromOfData.Text);
+                this.from.Add(fromOfData.Text.Trim());
             }
             Close();
         }
@@ -394,11 +395,13 @@ namespace Melraria.HomeFinance
                 {
                     originalData.Type = false;
                 }
+                Form.Dispose();
                 return originalData;
             }
             else
             {
                 originalData.Sum = "取消";
+                Form.Dispose();
                 return originalData;
             }
         }

@@ -148,6 +148,7 @@ namespace Melraria.HomeFinance
             FileReader.Close();
             Form.printFont = Form.textBox1.Font;
             Form.ShowDialog();
+            Form.Dispose();
         }
         #endregion
 
@@ -159,8 +160,16 @@ namespace Melraria.HomeFinance
             saveFileDialog1.Filter = "文本文件|*.txt";
             if (saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                // Copies the report file itself; true lets it replace an existing target.
-                System.IO.File.Copy(reportName, saveFileDialog1.FileName, true);
+                // Copies the report file itself; true lets it replace an existing target. Errors are
+                // shown in a message box.
+                try
+                {
+                    System.IO.File.Copy(reportName, saveFileDialog1.FileName, true);
+                }
+                catch (Exception ex)
+                {
+                    System.Windows.Forms.MessageBox.Show(ex.Message);
+                }
             }
         }
 
@@ -221,9 +230,9 @@ namespace Melraria.HomeFinance
                    leftMargin, yPos, new StringFormat());
                 count++;
             }
-            // A non-null line means the loop stopped on a full page rather than at end of file.
-            // The next page then continues from the same stream.
-            if (line != null)
+            // A full page with lines still unread continues on the next page, from the same
+            // stream.
+            if (line != null && streamToPrint.Peek() >= 0)
             {
                 ev.HasMorePages = true;
             }
