@@ -517,22 +517,22 @@ namespace Melraria.HomeFinance
             {
                 // Escaping keeps names containing &, < or > from breaking the file on the next
                 // load.
-                itemCollection1 = itemCollection1 + "" + "\t\t\t<item>" + System.Security.SecurityElement.Escape(sit) + "</item>" + System.Environment.NewLine;
+                itemCollection1 = itemCollection1 + "\t\t\t<item>" + System.Security.SecurityElement.Escape(sit) + "</item>" + System.Environment.NewLine;
             }
             string itemCollection2 = string.Empty;
             foreach (string sot in output)
             {
-                itemCollection2 = itemCollection2 + "" + "\t\t\t<item>" + System.Security.SecurityElement.Escape(sot) + "</item>" + System.Environment.NewLine;
+                itemCollection2 = itemCollection2 + "\t\t\t<item>" + System.Security.SecurityElement.Escape(sot) + "</item>" + System.Environment.NewLine;
             }
             string itemCollection3 = string.Empty;
             foreach (string sft in from)
             {
-                itemCollection3 = itemCollection3 + "" + "\t\t\t<item>" + System.Security.SecurityElement.Escape(sft) + "</item>" + System.Environment.NewLine;
+                itemCollection3 = itemCollection3 + "\t\t\t<item>" + System.Security.SecurityElement.Escape(sft) + "</item>" + System.Environment.NewLine;
             }
             string itemCollection4 = string.Empty;
             foreach (string stt in to)
             {
-                itemCollection4 = itemCollection4 + "" + "\t\t\t<item>" + System.Security.SecurityElement.Escape(stt) + "</item>" + System.Environment.NewLine;
+                itemCollection4 = itemCollection4 + "\t\t\t<item>" + System.Security.SecurityElement.Escape(stt) + "</item>" + System.Environment.NewLine;
             }
             String fileName = Application.StartupPath + "\\System\\Config.xml";
             // The declared GB2312 encoding must match the encoding WriteText uses, or non-ASCII
