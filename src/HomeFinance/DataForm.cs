@@ -512,27 +512,27 @@ namespace Melraria.HomeFinance
             string contentName = "content";
             string inputName = "input";
             string outputName = "output";
-            string itemCollection1 = string.Empty;
+            string inputItems = string.Empty;
             foreach (string sit in input)
             {
                 // Escaping keeps names containing &, < or > from breaking the file on the next
                 // load.
-                itemCollection1 = itemCollection1 + "\t\t\t<item>" + System.Security.SecurityElement.Escape(sit) + "</item>" + System.Environment.NewLine;
+                inputItems = inputItems + "\t\t\t<item>" + System.Security.SecurityElement.Escape(sit) + "</item>" + System.Environment.NewLine;
             }
-            string itemCollection2 = string.Empty;
+            string outputItems = string.Empty;
             foreach (string sot in output)
             {
-                itemCollection2 = itemCollection2 + "\t\t\t<item>" + System.Security.SecurityElement.Escape(sot) + "</item>" + System.Environment.NewLine;
+                outputItems = outputItems + "\t\t\t<item>" + System.Security.SecurityElement.Escape(sot) + "</item>" + System.Environment.NewLine;
             }
-            string itemCollection3 = string.Empty;
+            string fromItems = string.Empty;
             foreach (string sft in from)
             {
-                itemCollection3 = itemCollection3 + "\t\t\t<item>" + System.Security.SecurityElement.Escape(sft) + "</item>" + System.Environment.NewLine;
+                fromItems = fromItems + "\t\t\t<item>" + System.Security.SecurityElement.Escape(sft) + "</item>" + System.Environment.NewLine;
             }
-            string itemCollection4 = string.Empty;
+            string toItems = string.Empty;
             foreach (string stt in to)
             {
-                itemCollection4 = itemCollection4 + "\t\t\t<item>" + System.Security.SecurityElement.Escape(stt) + "</item>" + System.Environment.NewLine;
+                toItems = toItems + "\t\t\t<item>" + System.Security.SecurityElement.Escape(stt) + "</item>" + System.Environment.NewLine;
             }
             String fileName = Application.StartupPath + "\\System\\Config.xml";
             // The declared GB2312 encoding must match the encoding WriteText uses, or non-ASCII
@@ -541,17 +541,17 @@ namespace Melraria.HomeFinance
                 "<" + rootName + ">" + System.Environment.NewLine +
                 "\t" + "<" + contentName + ">" + System.Environment.NewLine +
                 "\t\t" + "<" + inputName + ">" + System.Environment.NewLine +
-                itemCollection1 +
+                inputItems +
                 "\t\t" + "</" + inputName + ">" + System.Environment.NewLine +
                 "\t\t" + "<" + outputName + ">" + System.Environment.NewLine +
-                itemCollection2 +
+                outputItems +
                 "\t\t" + "</" + outputName + ">" + System.Environment.NewLine +
                 "\t" + "</" + contentName + ">" + System.Environment.NewLine +
                 "\t" + "<" + "from" + ">" + System.Environment.NewLine +
-                itemCollection3 +
+                fromItems +
                 "\t" + "</" + "from" + ">" + System.Environment.NewLine +
                 "\t" + "<" + "to" + ">" + System.Environment.NewLine +
-                itemCollection4 +
+                toItems +
                 "\t" + "</" + "to" + ">" + System.Environment.NewLine +
                 "</" + rootName + ">";
             WriteText(fileName, fileContext, false);
