@@ -445,12 +445,12 @@ namespace Melraria.HomeFinance
         /// </summary>
         private void GetFromList()
         {
-            XmlDocument xmldocout = new XmlDocument();
-            xmldocout.XmlResolver = null;
+            XmlDocument xmldocfrom = new XmlDocument();
+            xmldocfrom.XmlResolver = null;
             String fileName = Application.StartupPath + "\\System\\Config.xml";
-            xmldocout.Load(fileName);
+            xmldocfrom.Load(fileName);
             XmlNodeList node;
-            node = xmldocout.SelectNodes("//from");
+            node = xmldocfrom.SelectNodes("//from");
             foreach (XmlNode a in node)
             {
                 XmlNodeReader reader = new XmlNodeReader(a);
@@ -473,12 +473,12 @@ namespace Melraria.HomeFinance
         }
         private void GetToList()
         {
-            XmlDocument xmldocout = new XmlDocument();
-            xmldocout.XmlResolver = null;
+            XmlDocument xmldocto = new XmlDocument();
+            xmldocto.XmlResolver = null;
             String fileName = Application.StartupPath + "\\System\\Config.xml";
-            xmldocout.Load(fileName);
+            xmldocto.Load(fileName);
             XmlNodeList node;
-            node = xmldocout.SelectNodes("//to");
+            node = xmldocto.SelectNodes("//to");
             foreach (XmlNode a in node)
             {
                 XmlNodeReader reader = new XmlNodeReader(a);
